@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Data;
+using System.Data.OracleClient;
+using ReadDataFromDB;
+using System.Runtime.Serialization;
+
+namespace DataLayer
+{
+    /// <summary>
+    /// Holds distinct directory names split out of path strings returned by the query.
+    /// </summary>
+    [Serializable]
+    public class DirectoriesTable : BaseTable
+    {
+        public enum ColName
+        {
+            Id,
+            Directories
+        }
+
+        protected DirectoriesTable(SerializationInfo info, StreamingContext context) : base(info, context) 
+        {
+            this.TableName = this.GetType().Name;
+        }
+
+        public DirectoriesTable()
+        {
+            TableName = GetType().Name;
+
+            Columns.Add(Enum.GetName(typeof(ColName), ColName.Id), typeof(int));
+            Columns[0].AutoIncrementSeed = 0;
+            Columns[0].AutoIncrement = true;
+
+            Columns.Add(Enum.GetName(typeof(ColName), ColName.Directories), typeof(string));
+            
+
+            // The auto-increment Id is the key, so rows added with only the directory set still
+            // get unique keys.
+            PrimaryKey = new DataColumn[] { Columns[0] };
+
+            errorList = new List<string>();
+        }
+
+        public DirectoriesTable MLoad()
+        {
+            return this;
+        }
+
+        /// <summary>
+        /// Case- and whitespace-insensitive match on the second column; the caller's value must not
+        /// be null.
+        /// </summary>
+        public bool IsExist(string grName)
+        {
+            bool ex = false;
+            foreach (DataRow r in Rows)
+            {
+                if (r[1].ToString().Trim().ToUpper() == grName.Trim().ToUpper())//ToUpper
+                {
+                    ex = true;
+                    break;
+                }
+
+            }
+            return ex;
+        }
+
+
+        protected override void generateColumns(Dictionary<int, BaseColumn> c)
+        {
+            DataRow nrow = NewRow();
+            AddValues addVal = new AddValues(c, nrow, null);
+            addVal.GenerateColumns(this, ColName.Id);
+        }
+
+        /// <summary>
+        /// Each reader row is one path string that becomes one table row per path segment; empty or
+        /// non-string values add nothing.
+        /// </summary>
+        protected override void loadDataToCellsEvent(Dictionary<int, BaseColumn> c, OracleDataReader reader)
+        {
+            DataRow nrow = NewRow();
+
+            if (reader[0] != DBNull.Value && reader[0] is String && reader[0].ToString().Length > 0)
+            {
+                List<int> l = new List<int>();
+                string s0 = reader[0].ToString();
+                char ch = '\\';
+                // Forward slash wins if present anywhere; otherwise the backslash is the
+                // separator.
+                if (s0.Contains('/'))
+                    ch = '/';
+                char[] ss = s0.ToString().ToCharArray();
+
+                for (int i = 0; i < ss.Length; i++)
+                {
+                    char s = ss[i];
+                    // Records the start of each segment: a separator that is followed by a
+                    // non-separator and not preceded by one, so runs like "\\\\" count once.
+                    if (s == ch && i + 1 < ss.Length && ss[i + 1] != ch)
+                    {
+                        if (i == 0)
+                            l.Add(i);
+                        else if (ss[i - 1] != ch)
+                            l.Add(i);
+                    }
+                    // Position zero always starts the first segment, even when the path does not
+                    // begin with a separator.
+                    if (i == 0 && l.Count == 0)
+                        l.Add(i);
+                }
+                // The string length is the end marker for the last segment.
+                l.Add(ss.Length);
+
+                List<string> valuelist = new List<string>();
+                // Example: "\\a\\b" gives starts [0,2] plus end 4, producing items "\\a" and
+                // "\\b"; each keeps its leading separator.
+                for (int i = 0; i < l.Count; i++)
+                {
+                    int q1 = l[i];
+                    int q2 = l[l.Count - 1];
+                    if (i + 1 < l.Count)
+                        q2 = l[i + 1];
+                    string item = s0.Substring(q1, q2 - q1);
+                    // The duplicate check uses the untrimmed text but the trimmed text is stored.
+                    if (!valuelist.Contains(item) && item != string.Empty)
+                        valuelist.Add(s0.Substring(q1, q2 - q1).Trim());
+                }
+
+                int pos = 1;
+                string column = Enum.GetName(typeof(ColName), ColName.Directories);
+                DataRow ttt;
+                foreach (string o in valuelist)
+                {
+                    ttt = NewRow();
+                    // Skips names already in the table, comparing case-insensitively.
+                    if (!IsExist(o))
+                    {
+                        ttt[pos] = o;
+                        Rows.Add(ttt);
+                    }
+                }
+            }
+        }
+
+
+    }
+}

@@ -1,0 +1,6 @@
+namespace FilesToOracleWeb.Control {
+    
+    
+    public partial class LoadersChooseTable {
+    }
+}
