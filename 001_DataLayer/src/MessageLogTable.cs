@@ -4,7 +4,7 @@ using System.Data;
 using System.Data.OleDb;
 using System.Data.OracleClient;
 using ReadDataFromDB;
-using AD_Helper;
+using ActiveDirectoryHelper;
 using System.Runtime.Serialization;
 
 namespace DataLayer

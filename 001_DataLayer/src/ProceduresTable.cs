@@ -5,7 +5,7 @@ using System.Data;
 using System.Data.OleDb;
 using System.Data.OracleClient;
 using System.Runtime.Serialization;
-using AD_Helper;
+using ActiveDirectoryHelper;
 using ReadDataFromDB;
 
 namespace DataLayer

@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Configuration;
 using System.Xml;
-using DevExpress.Xpo;
 
 using System.Xml.Serialization;
 using System.IO;
@@ -198,7 +197,7 @@ namespace FilesToOracleWeb
             string decode_input_params = Uri.UnescapeDataString(input_params);
             string decode_mails = Uri.UnescapeDataString(mails);
             Storage.Storage s = new Storage.Storage(System.Web.HttpContext.Current.Cache);
-            return SQLCommands.Factory.SaveLoader(decode_input_params, System.Web.HttpContext.Current.Request.LogonUserIdentity.Name,
+            return SQLCommands.Factory.SaveLoader(decode_input_params, System.Web.HttpContext.Current.User.Identity.Name,
                 name, s, SaveOrChange, decode_mails);
 
         }
@@ -207,7 +206,7 @@ namespace FilesToOracleWeb
         public static string DeleteLoader(string name)
         {
             Storage.Storage s = new Storage.Storage(System.Web.HttpContext.Current.Cache);
-            return SQLCommands.Factory.DeleteLoader(name, System.Web.HttpContext.Current.Request.LogonUserIdentity.Name, s);
+            return SQLCommands.Factory.DeleteLoader(name, System.Web.HttpContext.Current.User.Identity.Name, s);
 
         }
 
@@ -284,7 +283,7 @@ namespace FilesToOracleWeb
             int log_id = Convert.ToInt32(txt_log_id);
             string error = string.Empty;
             DateTime time;
-            SQLCommands.Factory.SaveLog(ref log_id, out time, name, System.Web.HttpContext.Current.Request.LogonUserIdentity.Name,
+            SQLCommands.Factory.SaveLog(ref log_id, out time, name, System.Web.HttpContext.Current.User.Identity.Name,
                 s, status, out error,TESTINGFILEINPUT,dt_TESTINGDATEPATH,dt_TESTINGDATEFILE);
 
 
@@ -355,21 +354,21 @@ namespace FilesToOracleWeb
             string message = string.Empty;
             if (table.Rows.Count > 0)
             {
-                if (table.Rows[0][table.CN(LogTable.ColName.STATUS)] != System.DBNull.Value)
+                if (table.Rows[0][table.CN(LogTable.ColName.status)] != System.DBNull.Value)
                 {
-                    status = table.Rows[0][table.CN(LogTable.ColName.STATUS)].ToString();
+                    status = table.Rows[0][table.CN(LogTable.ColName.status)].ToString();
                 }
-                if (table.Rows[0][table.CN(LogTable.ColName.FINISH_TIME)] != System.DBNull.Value)
+                if (table.Rows[0][table.CN(LogTable.ColName.finish_time)] != System.DBNull.Value)
                 {
-                    time = Convert.ToDateTime(table.Rows[0][table.CN(LogTable.ColName.FINISH_TIME)]);
+                    time = Convert.ToDateTime(table.Rows[0][table.CN(LogTable.ColName.finish_time)]);
                 }
-                if (table.Rows[0][table.CN(LogTable.ColName.NUM_ROWS)] != System.DBNull.Value)
+                if (table.Rows[0][table.CN(LogTable.ColName.num_rows)] != System.DBNull.Value)
                 {
-                    rows_count = Convert.ToInt32(table.Rows[0][table.CN(LogTable.ColName.NUM_ROWS)]);
+                    rows_count = Convert.ToInt32(table.Rows[0][table.CN(LogTable.ColName.num_rows)]);
                 }
-                if (table.Rows[0][table.CN(LogTable.ColName.TEXT)] != System.DBNull.Value)
+                if (table.Rows[0][table.CN(LogTable.ColName.message)] != System.DBNull.Value)
                 {
-                    message = table.Rows[0][table.CN(LogTable.ColName.TEXT)].ToString();
+                    message = table.Rows[0][table.CN(LogTable.ColName.message)].ToString();
                 }
             }
             if (status == "Finish")

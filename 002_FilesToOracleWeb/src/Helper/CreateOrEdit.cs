@@ -83,14 +83,14 @@ namespace FilesToOracleWeb.Helper
                     if (table.errorList.Count == 0 && table.Rows.Count == 0)
                     {
                         DataRow Row_test = table.NewRow();
-                        Row_test[table.CN(LoadersTable.ColName.IDENT)] = "EXAMPLE-DOMAIN\\loader-service";
-                        Row_test[table.CN(LoadersTable.ColName.PASSWORD)] = Encryptor.EncryptPassword("<PASSWORD>");
+                        Row_test[table.CN(LoadersTable.ColName.EXECUTE_USER)] = "EXAMPLE-DOMAIN\\loader-service";
+                        Row_test[table.CN(LoadersTable.ColName.execute_password)] = Encryptor.EncryptPassword("<PASSWORD>");
                         table.Rows.Add(Row_test);
                     }
                     if (error == string.Empty && table.Rows.Count > 0)
                     {
-                        object execution_user = table.Rows[0][table.CN(LoadersTable.ColName.IDENT)];
-                        object mail_pass = table.Rows[0][table.CN(LoadersTable.ColName.PASSWORD)];
+                        object execution_user = table.Rows[0][table.CN(LoadersTable.ColName.EXECUTE_USER)];
+                        object mail_pass = table.Rows[0][table.CN(LoadersTable.ColName.execute_password)];
 
                         if (execution_user != System.DBNull.Value && mail_pass != System.DBNull.Value)
                         {
@@ -155,9 +155,9 @@ namespace FilesToOracleWeb.Helper
             archivator_str = string.Empty;
             if (table.Rows.Count > 0)
             {
-                if (table.Rows[0][table.CN(LoadersTable.ColName.OPTIONS)] != System.DBNull.Value)
+                if (table.Rows[0][table.CN(LoadersTable.ColName.archivator_string)] != System.DBNull.Value)
                 {
-                    archivator_str = table.Rows[0][table.CN(LoadersTable.ColName.OPTIONS)].ToString();
+                    archivator_str = table.Rows[0][table.CN(LoadersTable.ColName.archivator_string)].ToString();
                 }
             }
         }

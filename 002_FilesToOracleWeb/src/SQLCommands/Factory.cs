@@ -65,7 +65,7 @@ namespace FilesToOracleWeb.SQLCommands
             OracleTransaction trans = con.BeginTransaction();
             string deleteRelError = null;
 
-            table.DeleteMailRelations(name, con, ref deleteRelError, deleteMailsRelations, trans);
+            table.DeleteMailRelations(name, con, out deleteRelError, deleteMailsRelations, trans);
 
             errors.Append(deleteRelError);
 
@@ -77,18 +77,18 @@ namespace FilesToOracleWeb.SQLCommands
             {
                 if (!string.IsNullOrEmpty(currMail))
                 {
-                    bool check = table.CheckMail(currMail, con, ref checkError, checkMail, trans);
+                    bool check = table.CheckMail(currMail, con, out checkError, checkMail, trans);
 
                     errors.Append(checkError);
 
                     if (!check)
                     {
-                        table.SaveMail(currMail, con, ref err, saveMail, trans);
+                        table.SaveMail(currMail, con, out err, saveMail, trans);
 
                         errors.Append(err);
                     }
 
-                    table.SaveMailRelations(currMail, name, con, ref err1, saveMailsRelation, trans);
+                    table.SaveMailRelations(currMail, name, con, out err1, saveMailsRelation, trans);
 
                     errors.Append(err1);
                 }
@@ -301,7 +301,7 @@ namespace FilesToOracleWeb.SQLCommands
         {
             string checkError = null, outError;
             string requestString = Queries.Get("GetLoaderId", const_Path);
-            int id = loader.GetLoaderId(name, s.Connection(out outError), ref checkError, requestString);
+            int id = loader.GetLoaderId(name, s.Connection(out outError), out checkError, requestString);
             error = setErrorMes(error, checkError, outError);
 
             return id;
@@ -340,17 +340,17 @@ namespace FilesToOracleWeb.SQLCommands
             if (status == "Start")
             {
                 string queryString = Queries.Get("SaveDataToLog", const_Path);
-                error += loader.SaveLog(id, username, con, status, ref time, queryString, TESTINGFILEINPUT, TESTINGDATEPATH, TESTINGDATEFILE, "Testing" );
+                error += loader.SaveLog(id, username, con, status, out time, queryString, TESTINGFILEINPUT, TESTINGDATEPATH, TESTINGDATEFILE, "Testing" );
 
                 string selectIdRequest = Queries.Get("GetLogId", const_Path);
-                log_id = loader.GetLogId(id, username, time, con, ref outErr, selectIdRequest);
+                log_id = loader.GetLogId(id, username, time, con, out outErr, selectIdRequest);
                 error += outErr;
             }
 
             if (status == "Finish" && log_id != -1)
             {
                 string queryString = Queries.Get("UpdateDataToLog", const_Path);
-                error += loader.UpdateLog(log_id, ref time, con, status, queryString);
+                error += loader.UpdateLog(log_id, out time, con, status, queryString);
             }
         }
 
@@ -375,12 +375,12 @@ namespace FilesToOracleWeb.SQLCommands
             string messages = string.Empty;
             for (int i = 0; i < table.Rows.Count; i++)
             {
-                if (table.Rows[i][table.CN(MessageLogTable.ColName.LOG_MESSAGE_DATE)] != DBNull.Value &&
-                    table.Rows[i][table.CN(MessageLogTable.ColName.LOG_MESSAGE_TEXT)] != DBNull.Value)
+                if (table.Rows[i][table.CN(MessageLogTable.ColName.mes_time)] != DBNull.Value &&
+                    table.Rows[i][table.CN(MessageLogTable.ColName.message)] != DBNull.Value)
                 {
-                    DateTime date = Convert.ToDateTime(table.Rows[i][table.CN(MessageLogTable.ColName.LOG_MESSAGE_DATE)]);
+                    DateTime date = Convert.ToDateTime(table.Rows[i][table.CN(MessageLogTable.ColName.mes_time)]);
                     messages += date.ToString("dd.MM.yyyy HH:mm:ss") + " : ";
-                    messages += table.Rows[i][table.CN(MessageLogTable.ColName.LOG_MESSAGE_TEXT)].ToString();
+                    messages += table.Rows[i][table.CN(MessageLogTable.ColName.message)].ToString();
                     if (i < table.Rows.Count - 1)
                         messages += @"<br/>";
                 }
@@ -456,7 +456,7 @@ namespace FilesToOracleWeb.SQLCommands
                 error = table.GetError();
             } else
             {
-                selected = "Число строк в результате запроса = " + table.GetValueStr(LoadersTable.ColName.SELECTED);
+                selected = "Число строк в результате запроса = " + table.GetValueStr(LoadersTable.ColName.WHAT_DATE_EXPR);
             }
 
             return selected;

@@ -1,0 +1,1 @@
+<%@ Control Language="C#" AutoEventWireup="true" CodeBehind="LoadersChooseTable.ascx.cs" Inherits="FilesToOracleWeb.Control.LoadersChooseTable" %>

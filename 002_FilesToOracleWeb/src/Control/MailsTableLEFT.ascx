@@ -1,0 +1,1 @@
+<%@ Control Language="C#" AutoEventWireup="true" CodeBehind="MailsTableLEFT.ascx.cs" Inherits="FilesToOracleWeb.Control.MailsTableLEFT" %>

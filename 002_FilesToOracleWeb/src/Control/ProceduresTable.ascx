@@ -1,0 +1,1 @@
+<%@ Control Language="C#" AutoEventWireup="true" CodeBehind="ProceduresTable.ascx.cs" Inherits="FilesToOracleWeb.Control.ProceduresTable" %>

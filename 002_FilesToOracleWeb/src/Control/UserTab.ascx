@@ -1,0 +1,1 @@
+<%@ Control Language="C#" AutoEventWireup="true" CodeBehind="UserTab.ascx.cs" Inherits="FilesToOracleWeb.Control.UserTab" %>
