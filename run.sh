@@ -2,7 +2,7 @@
 # ./run.sh start : builds, creates the database when it is missing, starts the directory stand-in,
 #                  fastcgi-mono-server4 and nginx on 127.0.0.1, prints the page's address; Ctrl-C stops.
 # ./run.sh test  : the same, then runs all the tests against it and stops it after.
-# Ports are settings: SITE_PORT, FCGI_PORT, LDAP_PORT (the latter also in web.config's ActiveDirectoryServer).
+# Ports are settings: SITE_PORT, FCGI_PORT, LDAP_PORT.
 set -euo pipefail
 cd "$(dirname "$0")"
 ROOT=$PWD
@@ -15,12 +15,19 @@ export MONO_IOMAP=all
 
 dotnet build FilesToOracleWeb.slnx -nologo -v q
 
+mkdir -p "$SITE/App_Data"
 DB=$SITE/App_Data/FilesToOracle.db
 if [ ! -f "$DB" ]; then
-    mkdir -p "$SITE/App_Data"
     sqlite3 "$DB" < "$SITE/SQLCommands/Schema.sql"
     sqlite3 "$DB" < stubs/Database/Dictionary.sql
 fi
+
+cat > "$SITE/App_Data/Local.config" <<CONF
+<appSettings>
+  <add key="ActiveDirectoryServer" value="127.0.0.1:$LDAP_PORT/dc=example,dc=com" />
+  <add key="PathToWorkProcess" value="$ROOT/stubs/Worker/bin/Worker.exe" />
+</appSettings>
+CONF
 
 mkdir -p "$RUN/ldap" "$RUN/nginx"
 stop() { kill $(jobs -p) 2>/dev/null || true; [ -f "$RUN/slapd.pid" ] && kill "$(cat "$RUN/slapd.pid")" 2>/dev/null || true; }
@@ -29,7 +36,7 @@ trap stop EXIT
 rm -rf "$RUN/ldap"/* && slapadd -f stubs/Directory/slapd.conf -l stubs/Directory/people.ldif
 slapd -f stubs/Directory/slapd.conf -h "ldap://127.0.0.1:$LDAP_PORT/"
 
-(cd "$SITE" && exec fastcgi-mono-server4 /applications=/:"$SITE"/ /socket=tcp:127.0.0.1:$FCGI_PORT > "$RUN/fastcgi.log" 2>&1) &
+(exec fastcgi-mono-server4 /applications=/:"$SITE"/ /socket=tcp:127.0.0.1:$FCGI_PORT > "$RUN/fastcgi.log" 2>&1) &
 
 cat > "$RUN/nginx.conf" <<CONF
 daemon off;

@@ -29,7 +29,17 @@
                 if (onPick) tr.onclick = function () { onPick(r); };
             });
         }
+        function loadList(method, table, id, cols, onPick) {
+            PageMethods[method](function (res) {
+                if (res && res.charAt(0) === '<') fillTable(id, rowsOf(res, table), cols, onPick);
+                else showError(res || method);
+            }, showError);
+        }
         function showError(e) { document.getElementById('errLbl').innerText = e.get_message ? e.get_message() : e; }
+        // The loader's fields have the ids of their columns; the two date templates are templateData controls.
+        function el(c) { var m = /^(dir_|file_)(.*)$/.exec(c); return document.getElementById(m ? TEMPLATES[m[1]] + m[2] : c); }
+        function val(c) { return el(c).value; }
+        function setText(id, text) { document.getElementById(id).innerText = text; }
         // "name=value;name=value" answers
         function parseAnswer(s) {
             var o = {};
