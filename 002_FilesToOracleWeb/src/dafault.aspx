@@ -29,11 +29,16 @@
                 if (onPick) tr.onclick = function () { onPick(r); };
             });
         }
+        // The list methods answer as XML (UseHttpGet). Mono sends that answer as JSON marked text/xml, which
+        // the PageMethods proxy can't read, so they are called directly and either body is taken.
         function loadList(method, table, id, cols, onPick) {
-            PageMethods[method](function (res) {
-                if (res && res.charAt(0) === '<') fillTable(id, rowsOf(res, table), cols, onPick);
-                else showError(res || method);
-            }, showError);
+            fetch(PageMethods.get_path() + '/' + method, { headers: { 'Content-Type': 'application/json; charset=utf-8' } })
+                .then(function (r) { return r.text(); })
+                .then(function (t) {
+                    var res = t.charAt(0) === '{' ? JSON.parse(t).d : t;
+                    if (res && res.charAt(0) === '<') fillTable(id, rowsOf(res, table), cols, onPick);
+                    else showError(res || method);
+                }, showError);
         }
         function showError(e) { document.getElementById('errLbl').innerText = e.get_message ? e.get_message() : e; }
         // The loader's fields have the ids of their columns; the two date templates are templateData controls.

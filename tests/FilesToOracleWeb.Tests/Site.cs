@@ -13,9 +13,9 @@ namespace FilesToOracleWeb.Tests
 {
     /// <summary>
     /// Calls the page methods of the started site (SITE_URL) as the page's script does: a JSON POST
-    /// answered by {"d": ...}, in one session. Saves one loader for the tests to share.
+    /// answered by {"d": ...}, in one session. Saves one loader for the tests to share, and deletes it after.
     /// </summary>
-    public sealed class Site
+    public sealed class Site : IDisposable
     {
         private static readonly string url = Environment.GetEnvironmentVariable("SITE_URL") ?? "http://127.0.0.1:8080/dafault.aspx";
         private static readonly JavaScriptSerializer json = new JavaScriptSerializer();
@@ -30,6 +30,12 @@ namespace FilesToOracleWeb.Tests
                 mails = Uri.EscapeDataString("ivanov@example.com;nobody@example.com") });
             if (error != "")
                 throw new InvalidOperationException(error);
+        }
+
+        public void Dispose()
+        {
+            Call("DeleteLoader", new { name = Loader });
+            Directory.Delete(Folder, true);
         }
 
         public static string NewName() { return "T" + Guid.NewGuid().ToString("N").Substring(0, 12); }
