@@ -64,9 +64,9 @@ namespace DataLayer
                         }
                         else
                         {
-                            // Found addresses get a transparent label, so both cases keep the same
+                            // Found addresses are shown in the ordinary text colour, in the same
                             // markup shape.
-                            drv[1] = "<label style='color:transparent'>" + WebUtility.HtmlEncode(drv[1].ToString()) + "</label>";
+                            drv[1] = "<label style='color:black'>" + WebUtility.HtmlEncode(drv[1].ToString()) + "</label>";
                         }
                     }
                 }

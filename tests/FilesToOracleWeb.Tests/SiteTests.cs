@@ -29,7 +29,7 @@ namespace FilesToOracleWeb.Tests
             Assert.Contains("<Directories>/" + Path.GetFileName(site.Folder) + "</Directories>", (string)site.Call("GetDirectories", new { }));
             Assert.Contains("<procedures>PKG_LOAD.LOAD_ACCOUNTS</procedures>", (string)site.Call("GetProcedures", new { }));
             string mails = site.Call("GetMails", new { });
-            Assert.Contains("&lt;label style='color:transparent'&gt;ivanov@example.com&lt;/label&gt;", mails);
+            Assert.Contains("&lt;label style='color:black'&gt;ivanov@example.com&lt;/label&gt;", mails);
             Assert.Contains("&lt;label style='color:red'&gt;nobody@example.com&lt;/label&gt;", mails);
         }
 
@@ -39,7 +39,7 @@ namespace FilesToOracleWeb.Tests
             string loader = Uri.UnescapeDataString(site.Call("GetLoader", new { name = site.Loader.ToLower() }));
             Assert.Contains(";Name=" + site.Loader + ";Path=" + site.Folder + ";", loader);
             Assert.Contains(";archivator=7z;archivator_string=x -y -o{dir} {file};procedures=PKG_LOAD.LOAD_ACCOUNTS;", loader);
-            Assert.EndsWith(";mails=<label style='color:transparent'>ivanov@example.com</label>,<label style='color:red'>nobody@example.com</label>", loader);
+            Assert.EndsWith(";mails=<label style='color:black'>ivanov@example.com</label>,<label style='color:red'>nobody@example.com</label>", loader);
         }
 
         [Fact]
