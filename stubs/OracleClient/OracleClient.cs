@@ -24,7 +24,6 @@ namespace System.Data.OracleClient
 
         public ConnectionState State { get { return inner.State; } }
         public void Open() { inner.Open(); }
-        public void Close() { inner.Close(); }
         public void Dispose() { inner.Dispose(); }
         public OracleTransaction BeginTransaction() { return new OracleTransaction(inner.BeginTransaction()); }
     }
@@ -77,7 +76,6 @@ namespace System.Data.OracleClient
         public string GetName(int i) { return inner.GetName(i); }
         public Type GetFieldType(int i) { return inner.GetFieldType(i); }
         public object this[int i] { get { return inner.GetValue(i); } }
-        public object this[string name] { get { return inner[name]; } }
         public bool Read() { return inner.Read(); }
         public void Dispose() { inner.Dispose(); }
     }
