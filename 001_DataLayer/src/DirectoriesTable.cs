@@ -97,14 +97,15 @@ namespace DataLayer
                 for (int i = 0; i < ss.Length; i++)
                 {
                     char s = ss[i];
-                    // Records the start of each segment: a separator that is followed by a
-                    // non-separator and not preceded by one, so runs like "\\\\" count once.
+                    // Records the start of each segment: the first separator of a run that is
+                    // followed by a non-separator, so runs like "\\\\" count once.
                     if (s == ch && i + 1 < ss.Length && ss[i + 1] != ch)
                     {
-                        if (i == 0)
-                            l.Add(i);
-                        else if (ss[i - 1] != ch)
-                            l.Add(i);
+                        int k = i;
+                        while (k > 0 && ss[k - 1] == ch)
+                            k--;
+                        if (i == 0 || k > 0)
+                            l.Add(k);
                     }
                     // Position zero always starts the first segment, even when the path does not
                     // begin with a separator.

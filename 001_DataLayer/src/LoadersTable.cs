@@ -148,6 +148,8 @@ namespace DataLayer
                 In_Params.Add(param);
                 string localError;
                 object iscontains = cmd.ExecScalar(query, null, out localError, In_Params);
+                if (localError != string.Empty)
+                    errorList.Add(localError);
                 if (iscontains != null)
                 {
                     int existsMail = Convert.ToInt32(iscontains);

@@ -159,18 +159,20 @@ namespace DataLayer
         }
 
         /// <summary>
-        /// Database errors reported through localError are not added to error; only exceptions are.
+        /// The address is stored trimmed, as CheckMail and SaveMailRelations look it up; database
+        /// errors are reported.
         /// </summary>
         public void SaveMail(string mail, OracleConnection con, out string error, string querySaveMail, OracleTransaction trans)
         {
             error = string.Empty;
             List<OracleParameter> In_Params = new List<OracleParameter>();
-            In_Params.Add(SQLCommands.addParam(OracleType.VarChar, mail, "mail"));
+            In_Params.Add(SQLCommands.addParam(OracleType.VarChar, mail.Trim(), "mail"));
             string localError;
             try
             {
                 SQLCommands cmd = new SQLCommands(con);
                 cmd.ExecNonQuery(querySaveMail, trans, out localError, In_Params);
+                error += localError;
             }
             catch (Exception excp)
             {
@@ -202,7 +204,7 @@ namespace DataLayer
 
 
         /// <summary>
-        /// As with SaveMail, only exceptions reach error.
+        /// As with SaveMail, database errors are reported.
         /// </summary>
         public void SaveMailRelations(string mail, string name, OracleConnection con, out string error, string querySaveMailRelations, OracleTransaction trans)
         {
@@ -213,6 +215,7 @@ namespace DataLayer
             {
                 SQLCommands cmd = new SQLCommands(con);
                 cmd.ExecNonQuery(querySaveMailRelations, trans, out localError, In_Params);
+                error += localError;
             }
             catch (Exception excp)
             {

@@ -47,7 +47,7 @@ namespace FilesToOracleWeb
             SQLCommands.Factory.Load(table, s, out error);
             if (error != string.Empty)
             {
-                return null;
+                return error;
             }
 
             StringWriter myDStringswriter = new StringWriter();
@@ -249,11 +249,11 @@ namespace FilesToOracleWeb
                         object mail_str = M_table.Rows[i][1];
                         if (mail_str is string)
                         {
-                            mails.Append(M_table.Rows[i][1].ToString());
-                            if (i < M_table.Rows.Count - 1)
+                            if (mails.Length > 0)
                             {
                                 mails.Append(",");
                             }
+                            mails.Append(M_table.Rows[i][1].ToString());
                         }
                     }
                     re += ";mails=" + mails.ToString();
@@ -298,8 +298,10 @@ namespace FilesToOracleWeb
                     startInfo.RedirectStandardError = true;
                     startInfo.RedirectStandardOutput = true;
                     Process myprocess = Process.Start(startInfo);
+                    myprocess.BeginOutputReadLine();
 
                     System.Web.HttpContext.Current.Session.Add("procId" + log_id.ToString(), myprocess);
+                    System.Web.HttpContext.Current.Session.Add("procErr" + log_id.ToString(), myprocess.StandardError.ReadToEndAsync());
 
                 }
                 catch (Exception ex)
@@ -381,7 +383,7 @@ namespace FilesToOracleWeb
                 Process process = System.Web.HttpContext.Current.Session["procId" + log_id.ToString()] as Process;
                 if (process.HasExited)
                 {
-                    string serr = process.StandardError.ReadToEnd();
+                    string serr = (System.Web.HttpContext.Current.Session["procErr" + log_id.ToString()] as System.Threading.Tasks.Task<string>).Result;
                     if (serr.Length > 0)
                     {
                         error = error + serr + " ";
@@ -419,7 +421,9 @@ namespace FilesToOracleWeb
                 {
                     err = "Процесс уже завершился!";
                 }
+                process.Dispose();
                 System.Web.HttpContext.Current.Session["procId" + txt_log_id] = null;
+                System.Web.HttpContext.Current.Session["procErr" + txt_log_id] = null;
 
             }
             else
@@ -452,8 +456,9 @@ namespace FilesToOracleWeb
                 Uri.UnescapeDataString(select.Replace("quota","'"));
             Storage.Storage s = new Storage.Storage(System.Web.HttpContext.Current.Cache);
             string error = string.Empty;
-            string result = SQLCommands.Factory.CheckDateSelect(query, s.Connection(out error), out error);
-            return "error=" + error + ";result=" + result;
+            string connError;
+            string result = SQLCommands.Factory.CheckDateSelect(query, s.Connection(out connError), out error);
+            return "error=" + connError + error + ";result=" + result;
 
         }
     }

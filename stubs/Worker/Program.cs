@@ -1,6 +1,6 @@
 // Stand-in for the real loader program, which can't be had here. Started by the site with a run's
-// log id: reads the log row's input file, counts its lines into num_rows, adds a message, and
-// finishes the run.
+// log id: reads the log row's input file, writes each line to its console as it loads it, counts the
+// lines into num_rows, adds a message, and finishes the run.
 using System;
 using System.Collections.Generic;
 using System.Configuration;
@@ -25,7 +25,10 @@ namespace Worker
             string message;
             try
             {
-                int rows = File.ReadAllLines(Convert.ToString(file)).Length;
+                string[] lines = File.ReadAllLines(Convert.ToString(file));
+                foreach (string line in lines)
+                    Console.WriteLine(line);
+                int rows = lines.Length;
                 cmd.ExecNonQuery("update load_log set num_rows = :v_num_rows where id = :v_log_id", null, out error,
                     With(logId, SQLCommands.addParam(OracleType.Number, rows, "v_num_rows")));
                 errors += error;

@@ -79,13 +79,18 @@ namespace FilesToOracleWeb.Tests
         }
 
         [Fact]
-        public void FailingQuery_IsReportedByGetError()
+        public void FailingQuery_IsReportedByGetErrorAndByTheMailSaves()
         {
             MailsTable table = new MailsTable();
             table.LoadSpecificQuery("select mail from no_such_table", null, db.Con, QueriesPath);
 
             Assert.Contains("no_such_table", table.GetError());
             Assert.NotEqual("", Queries.Init("/no/such/file.xml"));
+            string error;
+            table.SaveMail("a@example.com", db.Con, out error, "insert into no_such_table values (:mail)", null);
+            Assert.Contains("no_such_table", error);
+            table.SaveMailRelations("a@example.com", "A", db.Con, out error, "insert into no_such_table values (:name, :mail)", null);
+            Assert.Contains("no_such_table", error);
         }
     }
 }

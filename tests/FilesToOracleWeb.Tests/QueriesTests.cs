@@ -46,12 +46,13 @@ namespace FilesToOracleWeb.Tests
         {
             MailsTable table = new MailsTable();
             string error;
+            // As SaveMails hands on each address: the same text, as typed, to all three.
             foreach (string loader in new[] { "Daily", "Monthly" })
             {
                 OracleTransaction trans = db.Con.BeginTransaction();
-                if (!table.CheckMail("Ivanov@example.com ", db.Con, out error, Queries.Get("CheckMail", QueriesPath), trans))
-                    table.SaveMail("Ivanov@example.com", db.Con, out error, Queries.Get("SaveMail", QueriesPath), trans);
-                table.SaveMailRelations("ivanov@example.com", loader, db.Con, out error, Queries.Get("SaveMailRelations", QueriesPath), trans);
+                if (!table.CheckMail(" Ivanov@example.com ", db.Con, out error, Queries.Get("CheckMail", QueriesPath), trans))
+                    table.SaveMail(" Ivanov@example.com ", db.Con, out error, Queries.Get("SaveMail", QueriesPath), trans);
+                table.SaveMailRelations(" Ivanov@example.com ", loader, db.Con, out error, Queries.Get("SaveMailRelations", QueriesPath), trans);
                 trans.Commit();
             }
 

@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Data.OracleClient;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Web.Script.Serialization;
+using ReadDataFromDB;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -36,6 +38,19 @@ namespace FilesToOracleWeb.Tests
         {
             Call("DeleteLoader", new { name = Loader });
             Directory.Delete(Folder, true);
+        }
+
+        /// <summary>A statement with :name on the started site's database file, for what no page method does.</summary>
+        public static void Sql(string sql, string name)
+        {
+            using (OracleConnection con = new OracleConnection("Data Source=" + Path.Combine(TestDb.Root, "002_FilesToOracleWeb", "src", "App_Data", "FilesToOracle.db")))
+            {
+                con.Open();
+                string error;
+                new SQLCommands(con).ExecNonQuery(sql, null, out error, new List<OracleParameter> { TestDb.P("name", name) });
+                if (error != string.Empty)
+                    throw new InvalidOperationException(error);
+            }
         }
 
         public static string NewName() { return "T" + Guid.NewGuid().ToString("N").Substring(0, 12); }

@@ -101,6 +101,14 @@ namespace FilesToOracleWeb.Tests
             Assert.Equal("", site.Call("DeleteLoader", new { name }));
             Assert.False(site.Call("ValidateLoaderName", new { name }));
             Assert.StartsWith("ERROR: Загрузчик с таким именем уже отсутвует!", site.Call("DeleteLoader", new { name }));
+
+            string other = Site.NewName();
+            Site.Sql("insert into loaders (id, name, created_user) values ((select coalesce(max(id), 0) + 1 from loaders), :name, 'EXAMPLE\\other')", other);
+            Assert.Contains("ERROR: Этот загрузчик был создан другим пользователем! Вы не можете его изменить!",
+                (string)site.Call("SaveLoader", new { input_params = Site.Params(other, "/c", ""), name = other, SaveOrChange = "change", mails = "" }));
+            Assert.StartsWith("ERROR: Этот загрузчик был создан другим пользователем! Вы не можете его удалить!", site.Call("DeleteLoader", new { name = other }));
+            Assert.True(site.Call("ValidateLoaderName", new { name = other }));
+            Site.Sql("delete from loaders where name = :name", other);
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Xunit;
 
@@ -29,7 +30,8 @@ namespace FilesToOracleWeb.Tests
         public void Run_FinishesWithTheFilesLineCount()
         {
             string file = Path.Combine(site.Folder, "rows.txt");
-            File.WriteAllLines(file, new[] { "1;a", "2;b", "3;c" });
+            // More lines than the pipe to the site holds: the worker writes each to its console.
+            File.WriteAllLines(file, Enumerable.Range(1, 20000).Select(i => i + ";a"));
             Dictionary<string, string> started = SaveLog(site.Loader, "Start", "-1", file);
             Assert.Equal("", started["error"]);
             string logId = started["log_id"];
@@ -38,9 +40,9 @@ namespace FilesToOracleWeb.Tests
             for (int i = 0; i < 60 && status["status"] != "Finish"; i++, Thread.Sleep(500))
                 status = Status(logId);
             Assert.Equal("Finish", status["status"]);
-            Assert.Equal("3", status["num_rows"]);
+            Assert.Equal("20000", status["num_rows"]);
             Assert.Equal("Testing", status["message"]);
-            Assert.EndsWith(" : Прочитано строк: 3", status["messages"]);
+            Assert.EndsWith(" : Прочитано строк: 20000", status["messages"]);
 
             Assert.StartsWith("message=Процесс уже завершился!;", (string)site.Call("KillProcess", new { txt_log_id = logId }));
             Assert.Equal("", SaveLog(site.Loader, "Finish", logId, file)["error"]);

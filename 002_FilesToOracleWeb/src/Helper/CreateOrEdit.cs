@@ -6,6 +6,7 @@ using System;
 using System.Web;
 using System.Data;
 using System.Data.OracleClient;
+using System.Configuration;
 
 namespace FilesToOracleWeb.Helper
 {
@@ -83,8 +84,8 @@ namespace FilesToOracleWeb.Helper
                     if (table.errorList.Count == 0 && table.Rows.Count == 0)
                     {
                         DataRow Row_test = table.NewRow();
-                        Row_test[table.CN(LoadersTable.ColName.EXECUTE_USER)] = "EXAMPLE-DOMAIN\\loader-service";
-                        Row_test[table.CN(LoadersTable.ColName.execute_password)] = Encryptor.EncryptPassword("<PASSWORD>");
+                        Row_test[table.CN(LoadersTable.ColName.EXECUTE_USER)] = ConfigurationManager.AppSettings["DefaultExecuteUser"];
+                        Row_test[table.CN(LoadersTable.ColName.execute_password)] = Encryptor.EncryptPassword(ConfigurationManager.AppSettings["DefaultExecutePassword"]);
                         table.Rows.Add(Row_test);
                     }
                     if (error == string.Empty && table.Rows.Count > 0)
@@ -103,7 +104,7 @@ namespace FilesToOracleWeb.Helper
                             }
 
                             str = Impersonate.ImpersonateAction(user, decrypt_password, checkDirOrFile);
-                            if (str != "OK" && str != "Fail")
+                            if (str != "OK" && str != "Fail" && !str.StartsWith("Error: "))
                             {
                                 str = "Error: " + str;
                             }

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Web.Hosting;
 using ReadDataFromDB;
 using FilesToOracleWeb.SQLCommands;
@@ -178,13 +179,14 @@ namespace FilesToOracleWeb.SQLCommands
             
 
             //задать входные параметры
-            string inputParams = input_params.Replace("undefined", "").Replace("null", "");
+            string inputParams = Regex.Replace(input_params, "=(undefined|null)(?=;|$)", "=");
 
             string queryString = string.Empty;
 
             if (SaveOrChange == "save") queryString = Queries.Get(const_SaveLoader, const_Path);
             else queryString = Queries.Get(const_ChangeLoader, const_Path);
             List<OracleParameter> param_list = PrepareParams.MakeInputParamList(inputParams, queryString);
+            param_list.Add(ReadDataFromDB.SQLCommands.addParam(OracleType.VarChar, userName, "v_created_user"));
 
             if (SaveOrChange != "save")
             {
@@ -277,8 +279,6 @@ namespace FilesToOracleWeb.SQLCommands
                 if (isRightUser)
                 {
                     error = loader.deleteLoader(name, s.Connection(out checkError), error, requestString);
-                    if (checkError != string.Empty)
-                        error += "Ошибка: " + checkError + Environment.NewLine;
                 }
                 else
                 {
@@ -294,7 +294,12 @@ namespace FilesToOracleWeb.SQLCommands
 
         private static bool CheckUser(string name, string userName, Storage.Storage s, ref string error, LoadersTable loader)
         {
-            return true;
+            string checkError, outError;
+            string requestString = Queries.Get("CheckUserLoader", const_Path);
+            bool isRightUser = loader.CheckUserLoader(name, userName, s.Connection(out outError), out checkError, requestString);
+            error = setErrorMes(error, checkError, outError);
+
+            return isRightUser;
         }
 
         private static int GetLoaderId(string name, Storage.Storage s, ref string error, LoadersTable loader)

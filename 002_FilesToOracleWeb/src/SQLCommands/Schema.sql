@@ -6,6 +6,7 @@ create table loaders (
   execute_user VARCHAR2(100),
   execute_password VARCHAR2(1000),
   created_date DATE,
+  created_user VARCHAR2(100),
   id_archive NUMBER,
   archive_string_ind VARCHAR2(1000),
   procedures VARCHAR2(200),
