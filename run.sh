@@ -6,7 +6,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 ROOT=$PWD
-SITE=$ROOT/002_FilesToOracleWeb/src
+SITE=$ROOT/FilesToOracleWeb/src
 RUN=$ROOT/.run
 SITE_PORT=${SITE_PORT:-8080}
 FCGI_PORT=${FCGI_PORT:-9000}

@@ -43,7 +43,7 @@ namespace FilesToOracleWeb.Tests
         /// <summary>A statement with :name on the started site's database file, for what no page method does.</summary>
         public static void Sql(string sql, string name)
         {
-            using (OracleConnection con = new OracleConnection("Data Source=" + Path.Combine(TestDb.Root, "002_FilesToOracleWeb", "src", "App_Data", "FilesToOracle.db")))
+            using (OracleConnection con = new OracleConnection("Data Source=" + Path.Combine(TestDb.Root, "FilesToOracleWeb", "src", "App_Data", "FilesToOracle.db")))
             {
                 con.Open();
                 string error;

@@ -13,14 +13,14 @@ namespace FilesToOracleWeb.Tests
     public sealed class TestDb : IDisposable
     {
         public static readonly string Root = FindRoot();
-        public static readonly string QueriesPath = Path.Combine(Root, "002_FilesToOracleWeb", "src", "SQLCommands", "SQLQueries.xml");
+        public static readonly string QueriesPath = Path.Combine(Root, "FilesToOracleWeb", "src", "SQLCommands", "SQLQueries.xml");
         public readonly OracleConnection Con;
         private readonly string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db");
 
         public TestDb()
         {
             Process p = Process.Start(new ProcessStartInfo("sqlite3", "\"" + file + "\" \".read " +
-                Path.Combine(Root, "002_FilesToOracleWeb", "src", "SQLCommands", "Schema.sql") + "\" \".read " +
+                Path.Combine(Root, "FilesToOracleWeb", "src", "SQLCommands", "Schema.sql") + "\" \".read " +
                 Path.Combine(Root, "stubs", "Database", "Dictionary.sql") + "\"") { UseShellExecute = false });
             p.WaitForExit();
             Con = new OracleConnection("Data Source=" + file);
