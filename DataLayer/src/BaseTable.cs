@@ -56,8 +56,8 @@ namespace DataLayer
             reader.saveCellsEvent += new BaseReader.SaveCellsData(loadDataToCellsEvent);
             reader.generateColumns += new BaseReader.GenerateColumns(generateColumns);
             string error;
-            bool o_tem;
-            reader.RunReader(query, null, out o_tem, out error);
+            bool hasRows;
+            reader.RunReader(query, null, out hasRows, out error);
             // Errors are collected rather than thrown; callers must read GetError after loading.
             if (!string.IsNullOrEmpty(error))
                 errorList.Add(error);
@@ -73,8 +73,8 @@ namespace DataLayer
             reader.saveCellsEvent += new BaseReader.SaveCellsData(loadDataToCellsEvent);
             reader.generateColumns += new BaseReader.GenerateColumns(generateColumns);
             string error;
-            bool o_tem;
-            reader.RunReader(query, paramList, out o_tem, out error);
+            bool hasRows;
+            reader.RunReader(query, paramList, out hasRows, out error);
             if (!string.IsNullOrEmpty(error))
                 errorList.Add(error);
         }
@@ -88,8 +88,8 @@ namespace DataLayer
             reader.saveCellsEvent += new BaseReader.SaveCellsData(loadDataToCellsEvent);
             reader.generateColumns += new BaseReader.GenerateColumns(generateColumns);
             string error;
-            bool o_tem;
-            reader.RunReader(query, paramList, out o_tem, out error);
+            bool hasRows;
+            reader.RunReader(query, paramList, out hasRows, out error);
             if (!string.IsNullOrEmpty(error))
                 errorList.Add(error);
         }
@@ -122,11 +122,11 @@ namespace DataLayer
                 SQLCommands cmd = new SQLCommands(con);
                 if (tran != null)
                 {
-                    int ret = cmd.ExecNonQuery(query, tran, out localError, In_Params);
+                    cmd.ExecNonQuery(query, tran, out localError, In_Params);
                 }
                 else
                 {
-                    int ret = cmd.ExecNonQuery(query, null, out localError, In_Params);
+                    cmd.ExecNonQuery(query, null, out localError, In_Params);
 
                 }
 

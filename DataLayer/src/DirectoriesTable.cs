@@ -52,19 +52,19 @@ namespace DataLayer
         /// Case- and whitespace-insensitive match on the second column; the caller's value must not
         /// be null.
         /// </summary>
-        public bool IsExist(string grName)
+        public bool IsExist(string name)
         {
-            bool ex = false;
+            bool exists = false;
             foreach (DataRow r in Rows)
             {
-                if (r[1].ToString().Trim().ToUpper() == grName.Trim().ToUpper())//ToUpper
+                if (r[CN(ColName.Directories)].ToString().Trim().ToUpper() == name.Trim().ToUpper())//ToUpper
                 {
-                    ex = true;
+                    exists = true;
                     break;
                 }
 
             }
-            return ex;
+            return exists;
         }
 
 
@@ -81,66 +81,63 @@ namespace DataLayer
         /// </summary>
         protected override void loadDataToCellsEvent(Dictionary<int, BaseColumn> c, OracleDataReader reader)
         {
-            DataRow nrow = NewRow();
-
             if (reader[0] != DBNull.Value && reader[0] is String && reader[0].ToString().Length > 0)
             {
-                List<int> l = new List<int>();
-                string s0 = reader[0].ToString();
-                char ch = '\\';
+                List<int> starts = new List<int>();
+                string path = reader[0].ToString();
+                char separator = '\\';
                 // Forward slash wins if present anywhere; otherwise the backslash is the
                 // separator.
-                if (s0.Contains('/'))
-                    ch = '/';
-                char[] ss = s0.ToString().ToCharArray();
+                if (path.Contains('/'))
+                    separator = '/';
+                char[] chars = path.ToCharArray();
 
-                for (int i = 0; i < ss.Length; i++)
+                for (int i = 0; i < chars.Length; i++)
                 {
-                    char s = ss[i];
+                    char s = chars[i];
                     // Records the start of each segment: the first separator of a run that is
                     // followed by a non-separator, so runs like "\\\\" count once.
-                    if (s == ch && i + 1 < ss.Length && ss[i + 1] != ch)
+                    if (s == separator && i + 1 < chars.Length && chars[i + 1] != separator)
                     {
                         int k = i;
-                        while (k > 0 && ss[k - 1] == ch)
+                        while (k > 0 && chars[k - 1] == separator)
                             k--;
                         if (i == 0 || k > 0)
-                            l.Add(k);
+                            starts.Add(k);
                     }
                     // Position zero always starts the first segment, even when the path does not
                     // begin with a separator.
-                    if (i == 0 && l.Count == 0)
-                        l.Add(i);
+                    if (i == 0 && starts.Count == 0)
+                        starts.Add(i);
                 }
                 // The string length is the end marker for the last segment.
-                l.Add(ss.Length);
+                starts.Add(chars.Length);
 
                 List<string> valuelist = new List<string>();
                 // Example: "\\a\\b" gives starts [0,2] plus end 4, producing items "\\a" and
                 // "\\b"; each keeps its leading separator.
-                for (int i = 0; i < l.Count; i++)
+                for (int i = 0; i < starts.Count; i++)
                 {
-                    int q1 = l[i];
-                    int q2 = l[l.Count - 1];
-                    if (i + 1 < l.Count)
-                        q2 = l[i + 1];
-                    string item = s0.Substring(q1, q2 - q1);
+                    int start = starts[i];
+                    int end = starts[starts.Count - 1];
+                    if (i + 1 < starts.Count)
+                        end = starts[i + 1];
+                    string item = path.Substring(start, end - start);
                     // The duplicate check uses the untrimmed text but the trimmed text is stored.
                     if (!valuelist.Contains(item) && item != string.Empty)
-                        valuelist.Add(s0.Substring(q1, q2 - q1).Trim());
+                        valuelist.Add(item.Trim());
                 }
 
-                int pos = 1;
                 string column = Enum.GetName(typeof(ColName), ColName.Directories);
-                DataRow ttt;
-                foreach (string o in valuelist)
+                DataRow row;
+                foreach (string directory in valuelist)
                 {
-                    ttt = NewRow();
+                    row = NewRow();
                     // Skips names already in the table, comparing case-insensitively.
-                    if (!IsExist(o))
+                    if (!IsExist(directory))
                     {
-                        ttt[pos] = o;
-                        Rows.Add(ttt);
+                        row[column] = directory;
+                        Rows.Add(row);
                     }
                 }
             }

@@ -91,19 +91,19 @@ namespace DataLayer
             return this;
         }
 
-        public bool IsExist(string grName)
+        public bool IsExist(string name)
         {
-            bool ex = false;
+            bool exists = false;
             foreach (DataRow r in Rows)
             {
-                if (r[1].ToString().Trim().ToUpper() == grName.Trim().ToUpper())//ToUpper
+                if (r[CN(ColName.Name)].ToString().Trim().ToUpper() == name.Trim().ToUpper())//ToUpper
                 {
-                    ex = true;
+                    exists = true;
                     break;
                 }
 
             }
-            return ex;
+            return exists;
         }
 
         protected override void generateColumns(Dictionary<int, BaseColumn> c)
@@ -120,10 +120,8 @@ namespace DataLayer
             if (isAutoColumns)
                 addVal.GenerateColumns(this, ColName.Id);
             addVal.bindValues(ColName.Id);
-            // Indexes 4 and 5 are CREATED_DATE and CREATED_DATE_STR as added in the constructor;
-            // reordering those Columns.Add calls breaks this.
-            if (nrow[4] != DBNull.Value)
-                nrow[5] = ((DateTime)nrow[4]).ToString("dd.MM.yy HH:mm");
+            if (nrow[CN(ColName.CREATED_DATE)] != DBNull.Value)
+                nrow[CN(ColName.CREATED_DATE_STR)] = ((DateTime)nrow[CN(ColName.CREATED_DATE)]).ToString("dd.MM.yy HH:mm");
             Rows.Add(nrow);
         }
 
@@ -152,8 +150,8 @@ namespace DataLayer
                     errorList.Add(localError);
                 if (iscontains != null)
                 {
-                    int existsMail = Convert.ToInt32(iscontains);
-                    if (existsMail > 0)
+                    int count = Convert.ToInt32(iscontains);
+                    if (count > 0)
                     {
                         isexistsname = true;
                     }
@@ -257,8 +255,8 @@ namespace DataLayer
                 }
                 if (iscontains != null)
                 {
-                    int existsMail = Convert.ToInt32(iscontains);
-                    if (existsMail > 0)
+                    int count = Convert.ToInt32(iscontains);
+                    if (count > 0)
                     {
                         isloaderbyuser = true;
                     }

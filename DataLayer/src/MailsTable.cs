@@ -53,20 +53,20 @@ namespace DataLayer
             {
                 foreach (DataRow drv in Rows)
                 {
-                    if (drv[1] != DBNull.Value)
+                    if (drv[CN(ColName.MAIL)] != DBNull.Value)
                     {
                         // One directory lookup per row; an exception stops the loop, leaving
                         // earlier rows changed and later ones not.
-                        if (!ActiveDirectoryHelper.ADHelper.IsExists(drv[1].ToString(), ActiveDirectoryServer))
+                        if (!ActiveDirectoryHelper.ADHelper.IsExists(drv[CN(ColName.MAIL)].ToString(), ActiveDirectoryServer))
                         {
                             // Addresses not found in the directory are shown red.
-                            drv[1] = "<label style='color:red'>" + WebUtility.HtmlEncode(drv[1].ToString()) + "</label>";
+                            drv[CN(ColName.MAIL)] = "<label style='color:red'>" + WebUtility.HtmlEncode(drv[CN(ColName.MAIL)].ToString()) + "</label>";
                         }
                         else
                         {
                             // Found addresses are shown in the ordinary text colour, in the same
                             // markup shape.
-                            drv[1] = "<label style='color:black'>" + WebUtility.HtmlEncode(drv[1].ToString()) + "</label>";
+                            drv[CN(ColName.MAIL)] = "<label style='color:black'>" + WebUtility.HtmlEncode(drv[CN(ColName.MAIL)].ToString()) + "</label>";
                         }
                     }
                 }
@@ -84,19 +84,19 @@ namespace DataLayer
 
      
 
-        public bool IsExist(string grName)
+        public bool IsExist(string name)
         {
-            bool ex = false;
+            bool exists = false;
             foreach (DataRow r in Rows)
             {
-                if (r[1].ToString().Trim().ToUpper() == grName.Trim().ToUpper())//ToUpper
+                if (r[CN(ColName.MAIL)].ToString().Trim().ToUpper() == name.Trim().ToUpper())//ToUpper
                 {
-                    ex = true;
+                    exists = true;
                     break;
                 }
 
             }
-            return ex;
+            return exists;
         }
 
         protected override void generateColumns(Dictionary<int, BaseColumn> c)

@@ -58,19 +58,19 @@ namespace DataLayer
         protected override void generateColumns(Dictionary<int, BaseColumn> c)
         {
             var dr = this.NewRow();
-            var a = new AddValues(c, dr, null);
-            a.GenerateColumns(this, ColName.Id);
+            var addVal = new AddValues(c, dr, null);
+            addVal.GenerateColumns(this, ColName.Id);
         }
 
         // хэлпер
         protected override void loadDataToCellsEvent(Dictionary<int, BaseColumn> c, OracleDataReader reader)
         {
             var dr = this.NewRow();
-            var a = new AddValues(c, dr, reader);
+            var addVal = new AddValues(c, dr, reader);
             // Columns are generated again for every row, so each call depends on what
             // GenerateColumns does when the columns already exist.
-            a.GenerateColumns(this, ColName.Id);
-            a.bindValues(ColName.Id);
+            addVal.GenerateColumns(this, ColName.Id);
+            addVal.bindValues(ColName.Id);
             this.Rows.Add(dr);
         }
     }

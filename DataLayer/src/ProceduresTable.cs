@@ -124,14 +124,14 @@ namespace DataLayer
             return this;
         }
 
-        public bool IsExist(string grName)
+        public bool IsExist(string name)
         {
             bool result = false;
             foreach (DataRow dataRow in Rows)
             {
-                // Matching ignores case and surrounding spaces on both sides; a null grName throws
+                // Matching ignores case and surrounding spaces on both sides; a null name throws
                 // here.
-                if (dataRow[Enum.GetName(typeof(ColName), ColName.procedures)].ToString().Trim().ToUpper() == grName.Trim().ToUpper())
+                if (dataRow[Enum.GetName(typeof(ColName), ColName.procedures)].ToString().Trim().ToUpper() == name.Trim().ToUpper())
                 {
                     result = true;
                     break;
@@ -144,18 +144,18 @@ namespace DataLayer
         protected override void generateColumns(Dictionary<int, BaseColumn> c)
         {
             var dr = this.NewRow();
-            var a = new AddValues(c, dr, null);
-            a.GenerateColumns(this, ColName.Id);
+            var addVal = new AddValues(c, dr, null);
+            addVal.GenerateColumns(this, ColName.Id);
         }
 
         // хэлпер
         protected override void loadDataToCellsEvent(Dictionary<int, BaseColumn> c, OracleDataReader reader)
         {
             var dr = this.NewRow();
-            var a = new AddValues(c, dr, reader);
+            var addVal = new AddValues(c, dr, reader);
             // Only the procedures column is filled from the reader; Id is assigned when the row is
             // added.
-            a.addVal(ColName.procedures);
+            addVal.addVal(ColName.procedures);
             this.Rows.Add(dr);
         }
     }
