@@ -50,9 +50,9 @@ namespace FilesToOracleWeb
                 return error;
             }
 
-            StringWriter myDStringswriter = new StringWriter();
-            table.WriteXml(myDStringswriter, System.Data.XmlWriteMode.WriteSchema, false);
-            return myDStringswriter.ToString();
+            StringWriter stringWriter = new StringWriter();
+            table.WriteXml(stringWriter, System.Data.XmlWriteMode.WriteSchema, false);
+            return stringWriter.ToString();
         }
 
 
@@ -78,9 +78,9 @@ namespace FilesToOracleWeb
                 return error;
             }
 
-            StringWriter myDStringswriter = new StringWriter();
-            table.WriteXml(myDStringswriter, System.Data.XmlWriteMode.WriteSchema, false);
-            return myDStringswriter.ToString();
+            StringWriter stringWriter = new StringWriter();
+            table.WriteXml(stringWriter, System.Data.XmlWriteMode.WriteSchema, false);
+            return stringWriter.ToString();
         }
 
         [System.Web.Script.Services.ScriptMethod(UseHttpGet = true,
@@ -92,12 +92,12 @@ namespace FilesToOracleWeb
             string error;
             Storage.Storage s = new Storage.Storage(System.Web.HttpContext.Current.Cache);
 
-            StringWriter myDStringswriter = Helper.Helper.LoadTableToXML(table, s, out error);
-            if (myDStringswriter == null)
+            StringWriter stringWriter = Helper.Helper.LoadTableToXML(table, s, out error);
+            if (stringWriter == null)
             {
                 return error;
             }
-            return myDStringswriter.ToString();
+            return stringWriter.ToString();
         }
 
         [System.Web.Services.WebMethod]
@@ -109,12 +109,12 @@ namespace FilesToOracleWeb
             string error;
             Storage.Storage s = new Storage.Storage(System.Web.HttpContext.Current.Cache);
 
-            StringWriter myDStringswriter = Helper.Helper.LoadTableToXML(table, s, out error);
-            if (myDStringswriter == null)
+            StringWriter stringWriter = Helper.Helper.LoadTableToXML(table, s, out error);
+            if (stringWriter == null)
             {
                 return error;
             }
-            return myDStringswriter.ToString();
+            return stringWriter.ToString();
         }
 
         [System.Web.Services.WebMethod]
@@ -246,14 +246,14 @@ namespace FilesToOracleWeb
                 {
                     for (int i = 0; i < M_table.Rows.Count; i++)
                     {
-                        object mail_str = M_table.Rows[i][1];
+                        object mail_str = M_table.Rows[i][M_table.CN(MailsTable.ColName.MAIL)];
                         if (mail_str is string)
                         {
                             if (mails.Length > 0)
                             {
                                 mails.Append(",");
                             }
-                            mails.Append(M_table.Rows[i][1].ToString());
+                            mails.Append(M_table.Rows[i][M_table.CN(MailsTable.ColName.MAIL)].ToString());
                         }
                     }
                     re += ";mails=" + mails.ToString();

@@ -83,20 +83,20 @@ namespace FilesToOracleWeb.Helper
 
                     if (table.errorList.Count == 0 && table.Rows.Count == 0)
                     {
-                        DataRow Row_test = table.NewRow();
-                        Row_test[table.CN(LoadersTable.ColName.EXECUTE_USER)] = ConfigurationManager.AppSettings["DefaultExecuteUser"];
-                        Row_test[table.CN(LoadersTable.ColName.execute_password)] = Encryptor.EncryptPassword(ConfigurationManager.AppSettings["DefaultExecutePassword"]);
-                        table.Rows.Add(Row_test);
+                        DataRow defaultUserRow = table.NewRow();
+                        defaultUserRow[table.CN(LoadersTable.ColName.EXECUTE_USER)] = ConfigurationManager.AppSettings["DefaultExecuteUser"];
+                        defaultUserRow[table.CN(LoadersTable.ColName.execute_password)] = Encryptor.EncryptPassword(ConfigurationManager.AppSettings["DefaultExecutePassword"]);
+                        table.Rows.Add(defaultUserRow);
                     }
                     if (error == string.Empty && table.Rows.Count > 0)
                     {
                         object execution_user = table.Rows[0][table.CN(LoadersTable.ColName.EXECUTE_USER)];
-                        object mail_pass = table.Rows[0][table.CN(LoadersTable.ColName.execute_password)];
+                        object execute_password = table.Rows[0][table.CN(LoadersTable.ColName.execute_password)];
 
-                        if (execution_user != System.DBNull.Value && mail_pass != System.DBNull.Value)
+                        if (execution_user != System.DBNull.Value && execute_password != System.DBNull.Value)
                         {
                             string user = execution_user.ToString();
-                            string pass = mail_pass.ToString();
+                            string pass = execute_password.ToString();
                             string decrypt_password = "";
                             if (pass != string.Empty)
                             {

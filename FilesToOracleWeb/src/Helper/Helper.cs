@@ -17,9 +17,9 @@ namespace FilesToOracleWeb.Helper
                 return null;
             }
 
-            StringWriter myDStringswriter = new StringWriter();
-            table.WriteXml(myDStringswriter, System.Data.XmlWriteMode.WriteSchema, false);
-            return myDStringswriter;
+            StringWriter stringWriter = new StringWriter();
+            table.WriteXml(stringWriter, System.Data.XmlWriteMode.WriteSchema, false);
+            return stringWriter;
 
 
         }

@@ -118,13 +118,13 @@ namespace FilesToOracleWeb.SQLCommands
             {
                 archiveName = archName;
                 archiveString = archStr;
-                string check;
-                string isError;
-                Helper.CreateOrEdit.LoadArchiveStr(archiveName, out check, out isError);
-                err += check;
+                string loadError;
+                string defaultArchiveString;
+                Helper.CreateOrEdit.LoadArchiveStr(archiveName, out loadError, out defaultArchiveString);
+                err += loadError;
                 if (archiveName != string.Empty)
                 {
-                    if (archiveString != string.Empty && isError != string.Empty && archiveString != isError)
+                    if (archiveString != string.Empty && defaultArchiveString != string.Empty && archiveString != defaultArchiveString)
                     {
                         param_list.Add(ReadDataFromDB.SQLCommands.addParam(OracleType.VarChar, archiveString, "v_ARCHIVE_STRING_IND"));
                     }
