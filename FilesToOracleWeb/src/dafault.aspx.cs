@@ -253,7 +253,7 @@ namespace FilesToOracleWeb
                             {
                                 mails.Append(",");
                             }
-                            mails.Append(M_table.Rows[i][M_table.CN(MailsTable.ColName.MAIL)].ToString());
+                            mails.Append(mail_str);
                         }
                     }
                     re += ";mails=" + mails.ToString();
